@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class PrefsTests : SceneTest
+{
+    static void LoadMenu()
+    {
+        SceneManager.LoadScene("mainmenu");
+        Frame.Step();
+    }
+
+    [Fact]
+    public void FirstRunSeedsDefaultsAndKeepsSavedValues()
+    {
+        Assert.Equal("", PlayerPrefs.GetString("Survivor", null));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("MusVolume"));
+
+        PlayerPrefs.SetString("Survivor", "taph");
+        PlayerPrefs.SetFloat("MusVolume", 0.3f);
+        LoadMenu();
+        Assert.Equal("taph", PlayerPrefs.GetString("Survivor"));
+        Assert.Equal(0.3f, PlayerPrefs.GetFloat("MusVolume"), 4);
+    }
+
+    [Fact]
+    public void ProgressStoreCreatesKeysClampsAndIgnoresUnknownKeys()
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("guestProgression", 40);
+        LoadMenu();
+        foreach (string survivor in Scenes.Survivors)
+            Assert.Equal(survivor == "guest" ? 40 : 0, PlayerPrefs.GetInt(survivor + "Progression", -1));
+
+        var store = Get<ProgressPrefs>();
+        store.SetProgress("noobProgression", 150);
+        Assert.Equal(100, store.GetProgress("noobProgression"));
+        store.SetProgress("noobProgression", -5);
+        Assert.Equal(0, store.GetProgress("noobProgression"));
+        store.SetProgress("bobProgression", 50);
+        Assert.False(PlayerPrefs.HasKey("bobProgression"));
+        PlayerPrefs.SetInt("bobProgression", 50);
+        Assert.Equal(0, store.GetProgress("bobProgression"));
+    }
+}
