@@ -96,7 +96,7 @@ public static class Scenes
         chase.Layer2 = new AudioClip("Layer2", 60f);
         chase.Layer3 = new AudioClip("Layer3", 60f);
         chase.ChaseLayer = new AudioClip("ChaseLayer", 60f);
-        chase.Finale = new AudioClip("Finale", 158f);
+        chase.Finale = new AudioClip("Finale", 170f);
         chase.Timer = Add<TextMeshProUGUI>("Finale Timer", source.gameObject);
         Set(Add<ProgressCounter>("ProgressCounter"), "gameController", gc);
 

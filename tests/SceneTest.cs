@@ -17,7 +17,12 @@ public abstract class SceneTest
     }
 
     /// <summary>Carries out the example's commands in turn and returns the last report.</summary>
-    protected static string Run(params string[] commands) => commands.Select(Play.Run).Last();
+    protected static string Run(params string[] commands)
+    {
+        string report = null;
+        foreach (string command in commands) report = Play.Run(command);
+        return report;
+    }
 
     protected static T Get<T>() where T : Object => Object.FindObjectsOfType<T>().First();
 

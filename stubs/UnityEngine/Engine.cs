@@ -127,6 +127,7 @@ namespace UnityEngine
     {
         const string FileName = "PlayerPrefs.txt";
         static Dictionary<string, object> prefs;
+        static string saved;
 
         static Dictionary<string, object> Prefs
         {
@@ -151,8 +152,13 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 
-        public static void Save() => File.WriteAllLines(FileName, Prefs.Select(p => string.Join("\t", p.Key,
-            p.Value is int ? "int" : p.Value is float ? "float" : "string", Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
+        /// <summary>Writes the file when the prefs differ from what was written last.</summary>
+        public static void Save()
+        {
+            string text = string.Concat(Prefs.Select(p => string.Join("\t", p.Key, p.Value is int ? "int" : p.Value is float ? "float" : "string",
+                Convert.ToString(p.Value, CultureInfo.InvariantCulture)) + "\n"));
+            if (text != saved) File.WriteAllText(FileName, saved = text);
+        }
     }
 }
 
