@@ -27,4 +27,16 @@ public abstract class SceneTest
     protected static T Get<T>() where T : Object => Object.FindObjectsOfType<T>().First();
 
     protected static GameObject Find(string name) => GameObject.Find(name);
+
+    protected static PlayerScript Player => Get<PlayerScript>();
+
+    protected static (float, float) Speeds => (Player.walkSpeed, Player.runSpeed);
+
+    /// <summary>Whether the object of that name is live, such as a status effect that shows.</summary>
+    protected static bool On(string name) => Find(name) != null;
+
+    protected static string Text(string name) => Find(name).GetComponent<TMPro.TMP_Text>().text;
+
+    /// <summary>Whether each NPC's agent is on.</summary>
+    protected static bool[] Agents => Object.FindObjectsOfType<UnityEngine.AI.NavMeshAgent>().Select(a => a.enabled).ToArray();
 }
