@@ -13,6 +13,9 @@ public class SubspacedScript : MonoBehaviour
     private float timer;
     private Vector3 currentDestination;
 
+    // Set by TripmineScript.SetSubspaced: the NPC wanders only while subspaced.
+    public bool subspaced { get => enabled; set => enabled = value; }
+
     void Start()
     {
         agent = GetComponent<NavMeshAgent>();
