@@ -40,7 +40,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
         public Transform transform => collider.transform;
     }
 
@@ -116,7 +115,7 @@ namespace UnityEngine
                 if (!c.bounds.Contains(origin) && c.bounds.Cross(ray, out float enter, out _) && enter >= 0 && enter <= best)
                 {
                     best = enter;
-                    hitInfo = new RaycastHit { collider = c, distance = enter, point = origin + ray.direction * enter };
+                    hitInfo = new RaycastHit { collider = c, distance = enter };
                 }
             return hitInfo.collider != null;
         }
@@ -130,10 +129,7 @@ namespace UnityEngine
                 Bounds b = c.bounds;
                 b.size += new Vector3(2, 2, 2) * radius;
                 if (b.Cross(ray, out float enter, out float exit) && exit >= 0 && enter <= maxDistance)
-                {
-                    float d = Math.Max(0, enter);
-                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d });
-                }
+                    hits.Add(new RaycastHit { collider = c, distance = Math.Max(0, enter) });
             }
             return hits.ToArray();
         }
