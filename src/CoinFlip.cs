@@ -143,6 +143,7 @@ public class CoinFlip : MonoBehaviour
         }
 
         drainStacks = 0;  // Reset stacks when effect ends
+        drainRoutine = null;  // No drain is running, so Fix has nothing to restart
 
         statusEffect.SetActive(false);
         effectName.text = "";

@@ -142,6 +142,13 @@ public class BuildermanChanceTests : SceneTest
         Run("t");
         Assert.Equal((true, 0, "60"), (Get<OneShot>().isFixed, coin.fixChance, Text("HatFix cooldownText")));
         Assert.Equal(("Exhaustion I", "00:15"), (Text("CoinFlip effectName"), Text("CoinFlip Timer")));
+
+        Run("wait 16");
+        Get<OneShot>().isFixed = false;
+        coin.fixChance = 3;
+        Player.stamina = 50;
+        Run("wait 45", "t", "wait 1");
+        Assert.Equal((false, 50f, true, 0), (On("CoinFlip StatusEffect"), Player.stamina, Get<OneShot>().isFixed, coin.fixChance));
     }
 
     [Fact]
