@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -24,8 +23,7 @@ public class MenuTests : SceneTest
     {
         PlayerPrefs.SetInt("guestProgression", 25);
         PlayerPrefs.SetInt("taphProgression", 100);
-        SceneManager.LoadScene("mainmenu");
-        Frame.Step();
+        Load("mainmenu");
         Color Shown(string survivor, string text)
         {
             var shower = Find(survivor + " Progress").GetComponent<TMP_Text>();
@@ -77,8 +75,7 @@ public class MenuTests : SceneTest
         Run("play");
         Assert.Empty(Panels());
         PlayerPrefs.SetString("Survivor", "guest");
-        SceneManager.LoadScene("game");
-        Frame.Step();
+        Load("game");
         Assert.Equal(new[] { "guest Abilities" }, Panels());
     }
 }

@@ -1,15 +1,8 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PrefsTests : SceneTest
 {
-    static void LoadMenu()
-    {
-        SceneManager.LoadScene("mainmenu");
-        Frame.Step();
-    }
-
     [Fact]
     public void FirstRunSeedsDefaultsAndKeepsSavedValues()
     {
@@ -18,7 +11,7 @@ public class PrefsTests : SceneTest
 
         PlayerPrefs.SetString("Survivor", "taph");
         PlayerPrefs.SetFloat("MusVolume", 0.3f);
-        LoadMenu();
+        Load("mainmenu");
         Assert.Equal("taph", PlayerPrefs.GetString("Survivor"));
         Assert.Equal(0.3f, PlayerPrefs.GetFloat("MusVolume"), 4);
     }
@@ -28,7 +21,7 @@ public class PrefsTests : SceneTest
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("guestProgression", 40);
-        LoadMenu();
+        Load("mainmenu");
         foreach (string survivor in Scenes.Survivors)
             Assert.Equal(survivor == "guest" ? 40 : 0, PlayerPrefs.GetInt(survivor + "Progression", -1));
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is static: the tests run one at a time.
@@ -22,6 +23,13 @@ public abstract class SceneTest
         string report = null;
         foreach (string command in commands) report = Play.Run(command);
         return report;
+    }
+
+    /// <summary>Loads the scene, as the host would, and runs the frame that builds it.</summary>
+    protected static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Frame.Step();
     }
 
     protected static T Get<T>() where T : Object => Object.FindObjectsOfType<T>().First();
