@@ -55,8 +55,7 @@ public class TripwireScript : MonoBehaviour
                     StartCoroutine(HandlePrize(other.gameObject));
                     break;
                 case "Arts and Crafters":
-                    // This tracker is turned on but never turned off.
-                    craftersTracker.SetActive(true);
+                    StartCoroutine(HandleCrafters());
                     break;
             }
         }
@@ -78,6 +77,16 @@ public class TripwireScript : MonoBehaviour
         yield return new WaitForSeconds(4f);
 
         baldiTracker.SetActive(false);
+    }
+
+    /// <summary>
+    /// No speed change: only the tracker shows, for the same 8 seconds as the others.
+    /// </summary>
+    IEnumerator HandleCrafters()
+    {
+        craftersTracker.SetActive(true);
+        yield return new WaitForSeconds(8f);
+        craftersTracker.SetActive(false);
     }
 
     IEnumerator HandlePrincipal(GameObject npc)
