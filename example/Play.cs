@@ -39,12 +39,12 @@ public static class Play
         var keys = new[] { "q", "e", "r", "t" };
         if (menu && (Scenes.Survivors.Contains(verb) || verb == "random" || verb == "help"))
             GameObject.Find(verb == "random" ? "Random" : verb == "help" ? "Help" : verb).GetComponent<Button>().onClick.Invoke();
-        else if (menu && verb == "volume") Object.FindObjectsOfType<SliderCustom>()[0].value = n;
+        else if (menu && verb == "volume") Find<SliderCustom>().value = n;
         else if (menu && verb == "play") SceneManager.LoadScene("game");
         else if (game && keys.Contains(verb)) Frame.Press((KeyCode)Array.IndexOf(keys, verb));
         else if (game && verb == "turn") player.Rotate(0, n, 0);
-        else if (game && verb == "notebooks") Object.FindObjectsOfType<GameControllerScript>()[0].notebooks = (int)n;
-        else if (game && verb == "exits") Object.FindObjectsOfType<GameControllerScript>()[0].exitsReached = (int)n;
+        else if (game && verb == "notebooks") Find<GameControllerScript>().notebooks = (int)n;
+        else if (game && verb == "exits") Find<GameControllerScript>().exitsReached = (int)n;
         else if (game && verb == "win") SceneManager.LoadScene("Win");
         else if (verb == "wait")
         {
