@@ -52,8 +52,7 @@ public class BloxyCola : MonoBehaviour
         playerScript.runSpeed = 22f;
 
         // Start the timer countdown
-        float elapsedTime = 10f;
-        float timer = elapsedTime;
+        float timer = 10f;
         while (timer > 0)
         {
             int minutes = Mathf.FloorToInt(timer / 60);

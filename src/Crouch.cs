@@ -73,8 +73,7 @@ public class Crouch : MonoBehaviour
         playerScript.inChalkEraser = true;
 
         // Start the timer countdown
-        float elapsedTime = 10f;
-        float timer = elapsedTime;
+        float timer = 10f;
         // The loop also exits when a key press has already called StopCrouch. The StopCrouch call
         // after the loop then returns at its guard.
         while (timer > 0 && isCrouching)

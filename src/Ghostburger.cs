@@ -40,9 +40,8 @@ public class Ghostburger : MonoBehaviour
         playerScript.inChalkEraser = true;
 
         // Start the timer countdown
-        float elapsedTime = 10f;
         // The 10 s effect ends well inside the 45 s cooldown, so two activations never overlap.
-        float timer = elapsedTime;
+        float timer = 10f;
         while (timer > 0)
         {
             int minutes = Mathf.FloorToInt(timer / 60);

@@ -48,9 +48,8 @@ public class Slateskin : MonoBehaviour
         playerScript.slateskin = true;
 
         // Start the timer countdown
-        float elapsedTime = 6f;
         // 6 s effect. The timer shows "00:05" right after activation because floor is used.
-        float timer = elapsedTime;
+        float timer = 6f;
         while (timer > 0)
         {
             int minutes = Mathf.FloorToInt(timer / 60);
