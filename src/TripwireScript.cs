@@ -35,9 +35,7 @@ public class TripwireScript : MonoBehaviour
             pos.y = -20f;
             transform.position = pos;
 
-            string npcName = other.name;
-
-            switch (npcName)
+            switch (other.name)
             {
                 case "Baldi":
                     StartCoroutine(HandleBaldi(other.gameObject));
